@@ -43,7 +43,8 @@ public class PaxyCameraController : MonoBehaviour
         switch (controlMode)
         {
             case PaxyCameraControllerMode.FirstPerson:
-
+                controlCamera.transform.position = controlTarget.position;
+                controlCamera.transform.rotation = Quaternion.Euler(0, controlAngle, 0);
                 break;
 
             case PaxyCameraControllerMode.String:
@@ -54,7 +55,10 @@ public class PaxyCameraController : MonoBehaviour
                 break;
 
             case PaxyCameraControllerMode.CarView:
-
+                offset = (controlTarget.rotation * Quaternion.Euler(0, controlAngle, 0) * Vector3.forward) * controlDistance;
+                offset.y = controlHeight;
+                controlCamera.transform.position = controlTarget.position + offset;
+                controlCamera.transform.LookAt(controlTarget);
                 break;
         }
     }

@@ -28,6 +28,8 @@ public class PaxyVehicleEngine : MonoBehaviour
     public float engineSteeringAngle;
 
     public bool engineHandbrakeOn = false;
+    public bool engineIgnitionOn = false;
+    public bool engineLightOn = false;
 
     // Average engine gained from wheel speeds
     public float engineRpm;
@@ -128,12 +130,12 @@ public class PaxyVehicleEngine : MonoBehaviour
 
     public void SetEngineOn(bool State)
     {
-
+        engineIgnitionOn = State;
     }
 
     public bool IsEngineOn()
     {
-        return false;
+        return engineIgnitionOn;
     }
 
     public void SetHandBrakeOn(bool State)
@@ -148,12 +150,12 @@ public class PaxyVehicleEngine : MonoBehaviour
 
     public void SetLightOn(bool State)
     {
-
+        engineLightOn = State;
     }
 
     public bool IsLightOn()
     {
-        return false;
+        return engineLightOn;
     }
 
     public float GetEngineRPM()
