@@ -13,8 +13,9 @@ public class PaxyTests
         PaxyPlayerController player = PaxyExample.Build();
         PaxyExample.Frame("Look X=100");
         Transform camera = player.playerCameraController.GetCameraTransform();
-        AssertStep(player, "Forward=1", camera.TransformDirection(Vector3.forward) * (7.5f / 60));
-        AssertStep(player, "Forward=1,LeftShift", camera.TransformDirection(Vector3.forward) * (11.5f / 60));
+        Vector3 forward = camera.TransformDirection(Vector3.forward);
+        AssertStep(player, "Forward=1", forward * (7.5f / 60));
+        AssertStep(player, "Forward=1,LeftShift", forward * (11.5f / 60));
         AssertStep(player, "Sideward=1", camera.TransformDirection(Vector3.right) * (7.5f / 60));
         for (int frame = 0; frame < 30; frame++)
         {

@@ -57,7 +57,6 @@ public static class Time
 
 public enum CursorLockMode
 {
-    None,
     Locked
 }
 
