@@ -13,7 +13,7 @@ public class PaxyTests
         PaxyPlayerController player = PaxyExample.Build();
         PaxyExample.Frame("Look X=100");
         Transform camera = player.playerCameraController.GetCameraTransform();
-        Vector3 forward = camera.TransformDirection(Vector3.forward);
+        Vector3 forward = Quaternion.Euler(0, 200, 0) * Vector3.forward;
         AssertStep(player, "Forward=1", forward * (7.5f / 60));
         AssertStep(player, "Forward=1,LeftShift", forward * (11.5f / 60));
         AssertStep(player, "Sideward=1", camera.TransformDirection(Vector3.right) * (7.5f / 60));

@@ -29,6 +29,9 @@ public struct Vector3
     // Length of the vector.
     public float magnitude { get { return MathF.Sqrt(x * x + y * y + z * z); } }
 
+    // The vector scaled to length one.
+    public Vector3 normalized { get { return this * (1 / magnitude); } }
+
     public static Vector3 operator +(Vector3 a, Vector3 b)
     {
         return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

@@ -47,6 +47,7 @@ public class PaxyPlayerController : MonoBehaviour, PaxyVehicleDriver
             // Move forward / backward
             Transform playerCameraTransform = playerCameraController.GetCameraTransform();
             Vector3 forward = playerCameraTransform.TransformDirection(Vector3.forward);
+            forward = new Vector3(forward.x, 0, forward.z).normalized;
             Vector3 right = playerCameraTransform.TransformDirection(Vector3.right);
 
             bool isRunning = Input.GetKey(KeyCode.LeftShift);
