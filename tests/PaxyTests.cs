@@ -166,7 +166,7 @@ public class PaxyTests
     private static void AssertLooksAt(Transform camera, Transform target)
     {
         Vector3 toTarget = target.position - camera.position;
-        AssertNear(toTarget * (1 / toTarget.magnitude), camera.TransformDirection(Vector3.forward));
+        AssertNear(toTarget.normalized, camera.TransformDirection(Vector3.forward));
     }
 
     private static void AssertNear(Vector3 expected, Vector3 actual)
