@@ -108,18 +108,15 @@ public class PaxyVehicleEngine : MonoBehaviour
     public void Accelerate(float Strength)
     {
         engineMotorTorque = Strength * engineMotorTorqueMax;
-        engineMotorTorque = Strength * engineMotorTorqueMax;
     }
 
     public void Brake(float Strength)
     {
         engineBrakeTorque = Strength * engineBrakeTorqueMax;
-        engineBrakeTorque = Strength * engineBrakeTorqueMax;
     }
 
     public void Steer(float Strength)
     {
-        engineSteeringAngle = Strength * engineSteeringAngleMax;
         engineSteeringAngle = Strength * engineSteeringAngleMax;
     }
 
