@@ -162,8 +162,7 @@ public class PaxyVehicleEngine : MonoBehaviour
 
     public float GetVehicleSpeed()
     {
-        Rigidbody m_Rigidbody = GetComponent<Rigidbody>();
-        return m_Rigidbody.velocity.magnitude;
+        return GetComponent<Rigidbody>().velocity.magnitude;
     }
 
     public float GetOilPressure()
